@@ -102,7 +102,7 @@ public class PlayerController
                 {
                     if (poems[i].level <= difficultyTestRange[1] && poems[i].level >= difficultyTestRange[0])
                     {
-						if(poems[i].style == PoemEnum.Jueju || poems[i].juejuEquivalent)
+						if(poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent)
                         {
 							bool isUsedPoem = true;
 							for (int j = 0; j < gameManager.usedPoems.Count; j++)
@@ -145,7 +145,7 @@ public class PlayerController
                         {
                             isUsedPoem = false;
                         }
-                    } while (!(isUsedPoem && poems[index].level >= difficultyTestRange[0] && poems[index].level <= difficultyTestRange[1] && (poems[index].style == PoemEnum.Jueju || poems[index].juejuEquivalent)));
+                    } while (!(isUsedPoem && poems[index].level >= difficultyTestRange[0] && poems[index].level <= difficultyTestRange[1] && (poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
 
 					currentPoemNo = index;
 					usedPoems.Add(index);
@@ -172,7 +172,7 @@ public class PlayerController
                     // Any nonzero grade up to the chosen one qualifies.
                     if (poems[i].bubianGrade <= gameManager.twoPlayerGrade && poems[i].bubianGrade != 0)
                     {
-                        if (poems[i].style == PoemEnum.Jueju || poems[i].juejuEquivalent)
+                        if (poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent)
                         {
                             bool isUsedPoem = true;
                             for (int j = 0; j < gameManager.usedPoems.Count; j++)
@@ -209,7 +209,7 @@ public class PlayerController
                         {
                             isUsedPoem = false;
                         }
-                    } while (!(isUsedPoem && poems[index].bubianGrade != 0 && poems[index].bubianGrade <= gameManager.twoPlayerGrade && (poems[index].style == PoemEnum.Jueju || poems[index].juejuEquivalent)));
+                    } while (!(isUsedPoem && poems[index].bubianGrade != 0 && poems[index].bubianGrade <= gameManager.twoPlayerGrade && (poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
 
                     currentPoemNo = index;
                     usedPoems.Add(index);
@@ -240,7 +240,7 @@ public class PlayerController
 					// be selected first.
 					if(poems[i].level <= difficultyTestRange[1] && poems[i].level >= difficultyTestRange[0] && poems[i].yan == poems[gameManager.player[0].currentPoemNo].yan)
 					{
-						if (poems[i].style == PoemEnum.Jueju || poems[i].juejuEquivalent)
+						if (poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent)
 						{
 							bool isUsedPoem = true;
 							for (int j = 0; j < gameManager.usedPoems.Count; j++)
@@ -273,7 +273,7 @@ public class PlayerController
 								isUsedPoem = false;
 							}
 						}
-					} while (!(isUsedPoem && poems[index].level >= difficultyTestRange[0] && poems[index].level <= difficultyTestRange[1] && poems[index].yan == poems[gameManager.player[0].currentPoemNo].yan && (poems[index].style == PoemEnum.Jueju || poems[index].juejuEquivalent)));
+					} while (!(isUsedPoem && poems[index].level >= difficultyTestRange[0] && poems[index].level <= difficultyTestRange[1] && poems[index].yan == poems[gameManager.player[0].currentPoemNo].yan && (poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
 
 					currentPoemNo = index;
 					usedPoems.Add(index);
@@ -299,7 +299,7 @@ public class PlayerController
 				{
 					if (poems[i].bubianGrade != 0 && poems[i].bubianGrade <= gameManager.twoPlayerGrade && poems[i].yan == poems[gameManager.player[0].currentPoemNo].yan)
 					{
-						if (poems[i].style == PoemEnum.Jueju || poems[i].juejuEquivalent)
+						if (poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent)
 						{
 							bool isUsedPoem = true;
 							for (int j = 0; j < gameManager.usedPoems.Count; j++)
@@ -332,7 +332,7 @@ public class PlayerController
 								isUsedPoem = false;
 							}
 						}
-					} while (!(isUsedPoem && poems[index].bubianGrade != 0 && poems[index].bubianGrade <= gameManager.twoPlayerGrade && poems[index].yan == poems[gameManager.player[0].currentPoemNo].yan &&  ( poems[index].style == PoemEnum.Jueju || poems[index].juejuEquivalent)));
+					} while (!(isUsedPoem && poems[index].bubianGrade != 0 && poems[index].bubianGrade <= gameManager.twoPlayerGrade && poems[index].yan == poems[gameManager.player[0].currentPoemNo].yan &&  ( poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
 
 					currentPoemNo = index;
 					usedPoems.Add(index);
@@ -701,6 +701,7 @@ public class PlayerController
 		hasFinished = false;
 
 		gameManager.slowMoveCount[side] = 0;
+		gameManager.pauseTimeTotal = 0;
 
 		timeRecorded = false;
 	}

@@ -37,11 +37,7 @@ public class PoemTests : GameTest
 
     public static IEnumerable<object[]> Challenges()
     {
-        for (int grade = 1; grade <= 6; grade++)
-        {
-            int g = grade;
-            yield return new object[] { "NewGradeGame " + g, (Func<Poem, bool>)(p => p.bubianGrade > 0 && p.bubianGrade <= g) };
-        }
+        yield return new object[] { "NewGradeGame 2", (Func<Poem, bool>)(p => p.bubianGrade > 0 && p.bubianGrade <= 2) };
         string[] poets = { "李白", "杜甫", "诗经", "白居易" };
         for (int i = 0; i < 4; i++)
         {

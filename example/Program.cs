@@ -151,7 +151,9 @@ public static class Program
         StringBuilder text = new StringBuilder();
         foreach (GameObject shown in ui.Where(o => o.activeInHierarchy))
         {
-            string words = shown.GetComponent<TMP_Text>()?.text ?? shown.GetComponent<Text>()?.text;
+            string words = shown.GetComponent<TMP_Text>()?.text ?? shown.GetComponent<Text>()?.text ?? shown.GetComponent<TMP_Dropdown>()?.value.ToString();
+            Toggle toggle = shown.GetComponent<Toggle>();
+            words = toggle == null ? words : toggle.isOn ? "on" : "off";
             text.AppendLine(words == null ? shown.name : shown.name + ": " + words.Replace("\n", " / "));
         }
         for (int side = 0; side < 2; side++)

@@ -188,11 +188,6 @@ public static class Program
         return Enumerable.Range(0, count).Select(i => Make(name + " " + i, visible || parents != null, parents?[i])).ToArray();
     }
 
-    static T With<T>(GameObject owner) where T : Component, new()
-    {
-        return owner.AddComponent<T>();
-    }
-
     static GameObject[] With<T>(GameObject[] owners) where T : Component, new()
     {
         foreach (GameObject owner in owners)
@@ -269,7 +264,7 @@ public static class Program
         }
         gameManager.cutoff = Make("cutoff", true);
         gameManager.startButton = Make("startButton", 3, true);
-        With<RawImage>(gameManager.startButton[0]);
+        gameManager.startButton[0].AddComponent<RawImage>();
 
         gameManager.floorPoemInfo = With<TextMeshPro>(Make("floorPoemInfo", 2));
         gameManager.win = Make("win", 2);
@@ -280,7 +275,7 @@ public static class Program
         gameManager.scoreObject = With<TextMeshProUGUI>(Make("scoreObject", 2));
         gameManager.poemTitleSingleCanvas = Make("poemTitleSingleCanvas");
         gameManager.poemTitleSingleObject = Make("poemTitleSingleObject", true, gameManager.poemTitleSingleCanvas);
-        gameManager.poemTitleSingleText = With<TextMeshPro>(gameManager.poemTitleSingleObject);
+        gameManager.poemTitleSingleText = gameManager.poemTitleSingleObject.AddComponent<TextMeshPro>();
         gameManager.addOil = Make("addOil");
         gameManager.continueEndButtonsCanvas = Make("continueEndButtonsCanvas");
         gameManager.continueButtons = Make("continueButtons", 2, parents: new[] { gameManager.continueEndButtonsCanvas, gameManager.continueEndButtonsCanvas });
@@ -292,10 +287,10 @@ public static class Program
         gameManager.p0EndButton.AddComponent<RectTransform>();
         gameManager.challengeScoreCanvas = Make("challengeScoreCanvas");
         gameManager.challengeScoreObject = Make("challengeScoreObject", true, gameManager.challengeScoreCanvas);
-        With<TextMeshProUGUI>(gameManager.challengeScoreObject);
+        gameManager.challengeScoreObject.AddComponent<TextMeshProUGUI>();
         gameManager.challengeWinCanvas = Make("challengeWinCanvas");
         gameManager.challengeNameObject = Make("challengeNameObject", true, gameManager.challengeWinCanvas);
-        With<TextMeshProUGUI>(gameManager.challengeNameObject);
+        gameManager.challengeNameObject.AddComponent<TextMeshProUGUI>();
         gameManager.controllButtonsCanvas = Make("controllButtonsCanvas", 2);
         gameManager.gradeGeese = Make("gradeGeese", 12);
         gameManager.confirmButtonsCanvas = Make("confirmButtonsCanvas", 2);
@@ -304,13 +299,13 @@ public static class Program
         gameManager.topPausePanel = Make("topPausePanel");
         gameManager.settingsCanvas = Make("settingsCanvas");
         gameManager.clearRecordButton = Make("clearRecordButton", true, gameManager.settingsCanvas);
-        gameManager.soundToggle = With<Toggle>(Make("soundToggle", true, gameManager.settingsCanvas));
-        gameManager.twoPlayerDropdown = With<TMP_Dropdown>(Make("twoPlayerDropdown", true, gameManager.settingsCanvas));
+        gameManager.soundToggle = Make("soundToggle", true, gameManager.settingsCanvas).AddComponent<Toggle>();
+        gameManager.twoPlayerDropdown = Make("twoPlayerDropdown", true, gameManager.settingsCanvas).AddComponent<TMP_Dropdown>();
         gameManager.aboutCanvas = Make("aboutCanvas");
         gameManager.challengeCanvas = Make("challengeCanvas");
         gameManager.sliderCanvas = Make("sliderCanvas");
-        gameManager.poemSlider = With<Slider>(Make("poemSlider", true, gameManager.sliderCanvas));
+        gameManager.poemSlider = Make("poemSlider", true, gameManager.sliderCanvas).AddComponent<Slider>();
         gameManager.sliderText = Make("sliderText", true, gameManager.sliderCanvas);
-        With<Text>(gameManager.sliderText);
+        gameManager.sliderText.AddComponent<Text>();
     }
 }

@@ -102,7 +102,7 @@ public class PlayerController
                 {
                     if (poems[i].level <= difficultyTestRange[1] && poems[i].level >= difficultyTestRange[0])
                     {
-						if(poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent)
+						if((poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent) && (gameManager.gameCount >= 2 || poems[i].yan == YanEnum.五))
                         {
 							bool isUsedPoem = true;
 							for (int j = 0; j < gameManager.usedPoems.Count; j++)
@@ -138,9 +138,7 @@ public class PlayerController
                             }
                         }
                         // While fewer than two games have been played, only five-character (五言)
-                        // poems are accepted. The availability scan does not apply this filter, so
-                        // if every remaining candidate is of another yan, the sampling loop never
-                        // ends.
+                        // poems are accepted, as in the availability scan.
                         if(gameManager.gameCount < 2 && poems[index].yan != YanEnum.五)
                         {
                             isUsedPoem = false;
@@ -172,7 +170,7 @@ public class PlayerController
                     // Any nonzero grade up to the chosen one qualifies.
                     if (poems[i].bubianGrade <= gameManager.twoPlayerGrade && poems[i].bubianGrade != 0)
                     {
-                        if (poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent)
+                        if ((poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent) && (gameManager.gameCount >= 2 || poems[i].yan == YanEnum.五))
                         {
                             bool isUsedPoem = true;
                             for (int j = 0; j < gameManager.usedPoems.Count; j++)
@@ -411,7 +409,8 @@ public class PlayerController
 				{
 					Debug.Log("Not enough poems, i'll reuse unfinished poems.");
 					// Only poems not yet cleared are made available again, so a cleared poem is
-					// never repeated within the challenge.
+					// not repeated within the challenge while an uncleared one is left.
+					int usedCount = gameManager.usedPoems.Count;
 					for (int i = gameManager.usedPoems.Count - 1; i >= 0; i--)
 					{
 						bool isClearedPoem = false;
@@ -426,6 +425,11 @@ public class PlayerController
                         {
 							gameManager.usedPoems.RemoveAt(i);
 						}
+					}
+					// Every poem left is cleared: all of them are made available again.
+					if (gameManager.usedPoems.Count == usedCount)
+					{
+						gameManager.usedPoems.Clear();
 					}
 					return SelectNextPoem(side);
 				}

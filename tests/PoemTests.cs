@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 public class PoemTests : GameTest
@@ -32,6 +33,23 @@ public class PoemTests : GameTest
         {
             Assert.All(new[] { PoemOf(0), PoemOf(1) }, p => Assert.InRange(p.bubianGrade, 1, 2));
             Do("key S", "key D", "click ContinueGame", "wait 1.5");
+        }
+    }
+
+    [Fact]
+    public void TheFirstRaceRoundFindsAFiveCharacterPoemWhenOnlyOthersAreLeftUnused()
+    {
+        foreach (int grade in new[] { 0, 2 })
+        {
+            Start();
+            Do("click TwoPlayerGradeChange " + grade);
+            List<Poem> poems = Game.poemController.poems;
+            Func<Poem, bool> inWindow = p => grade == 0 ? p.level == 0 : p.bubianGrade > 0 && p.bubianGrade <= grade;
+            Game.usedPoems.AddRange(Enumerable.Range(0, poems.Count).Where(i => inWindow(poems[i]) && poems[i].yan == YanEnum.五 && (poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent)));
+            Task round = Task.Run(() => Do("click GameReady 2", "wait 1.5"));
+            Assert.True(round.Wait(TimeSpan.FromSeconds(20)), "the poem selection never ends");
+            Assert.Equal(YanEnum.五, PoemOf(0).yan);
+            Assert.True(inWindow(PoemOf(0)));
         }
     }
 
@@ -82,5 +100,15 @@ public class PoemTests : GameTest
         Do("click ClearRecords", "click ConfirmButton 0");
         Assert.Equal("0/2", Game.challengeScoreObject.GetComponent<TMPro.TMP_Text>().text);
         Assert.Empty(Game.gameSL.LoadChallenge());
+    }
+
+    [Fact]
+    public void AChallengeWhosePoemsAreAllClearedServesThemAgain()
+    {
+        Start();
+        // Dynasty mode 4 (poems 0 and 1) reads the save of the grade-1 run, here one that cleared 0, 1 and 2.
+        Game.gameSL.SaveChallenge(new List<int> { 0, 1, 2 });
+        Do("click NewDynastyGame 4", "wait 1.5");
+        Assert.InRange(Game.player[0].currentPoemNo, 0, 1);
     }
 }

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 public partial class PoemController : MonoBehaviour
 {
 }
+[System.Serializable]
 public class Poem
 {
     /// <summary>

@@ -64,6 +64,8 @@ public class AudioManager : MonoBehaviour
     // True = On / False = Off
     public void AudioSwitch(bool audioSwitch)
     {
+        // A fade still running from the last switch is stopped, so only the new one sets the volume.
+        StopAllCoroutines();
         if (audioSwitch == true)
         {
             StartCoroutine(Fade(0, 0.3f, true));

@@ -942,12 +942,12 @@ public class GameManager2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Formats as mm:ss. Seconds are rounded, so 59.6 s gives "00:60" rather than "01:00". Minutes
+    /// Formats as mm:ss. The time is rounded to whole seconds first, so 59.6 s gives "01:00". Minutes
     /// under 10 are zero-padded.
     /// </summary>
     string TimeString(float time) {
-        int minutes = (int)Mathf.Floor(time / 60);   
-        int seconds = Mathf.RoundToInt(time % 60);
+        int minutes = Mathf.RoundToInt(time) / 60;
+        int seconds = Mathf.RoundToInt(time) % 60;
         string minuteString, secondString;
         if (minutes > 9)
         {

@@ -659,8 +659,8 @@ public class PlayerController
                 {
 					// ShowWord returns the sentence index it handled, -1 when no word can be
 					// shown, or -2 on error; on -2 the help state stays unchanged.
-					currentHelpSentence = floorManager.ShowWord(side, currentHelpSentence);
-					if (currentHelpSentence == -1)
+					int shownSentence = floorManager.ShowWord(side, currentHelpSentence);
+					if (shownSentence == -1)
 						{
 							Debug.Log(string.Format("The poem has {0} sentences. Jumping to sentence show.", numberOfSentences));
 							helpLevel++;
@@ -668,14 +668,14 @@ public class PlayerController
 							floorManager.ShowSentence(side, currentHelpSentence++);
 							return;
 						}
-						else if (currentHelpSentence == -2)
+						else if (shownSentence == -2)
 						{
 							Debug.Log("error in show word.");
 							return;
 						}
 						else
 						{
-							currentHelpSentence++;
+							currentHelpSentence = shownSentence + 1;
 							return;
 						}
 				}			

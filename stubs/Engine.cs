@@ -170,6 +170,11 @@ namespace UnityEngine
         {
             Engine.Step(new Engine.Routine { owner = this, body = routine });
         }
+
+        public void StopAllCoroutines()
+        {
+            Engine.routines.RemoveAll(r => r.owner == this);
+        }
     }
 
     public class WaitForSeconds
@@ -196,7 +201,7 @@ namespace UnityEngine
         }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
-        static readonly List<Routine> routines = new List<Routine>();
+        internal static readonly List<Routine> routines = new List<Routine>();
         static int frame;
 
         /// <summary>

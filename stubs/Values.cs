@@ -47,7 +47,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static float Floor(float f) => (float)Math.Floor(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
     }
 

@@ -227,7 +227,8 @@ namespace UnityEngine
         /// <summary>
         /// One frame: game time moves on, Start once then Update on each enabled behaviour of each
         /// active object, due coroutines go on, the frame's input is cleared and a pending scene
-        /// load is carried out.
+        /// load is carried out, with a frame of its own so that the new scene has started before
+        /// any input reaches it.
         /// </summary>
         public static void Frame()
         {
@@ -257,7 +258,10 @@ namespace UnityEngine
                 }
             }
             Input.EndFrame();
-            SceneManagement.SceneManager.LoadPending();
+            if (SceneManagement.SceneManager.LoadPending())
+            {
+                Frame();
+            }
         }
 
         /// <summary>

@@ -183,14 +183,16 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene { name = active };
 
-        internal static void LoadPending()
+        internal static bool LoadPending()
         {
-            if (pending)
+            if (!pending)
             {
-                pending = false;
-                Engine.Clear();
-                builder();
+                return false;
             }
+            pending = false;
+            Engine.Clear();
+            builder();
+            return true;
         }
     }
 }

@@ -68,6 +68,8 @@ public class MenuTests : GameTest
         Assert.NotSame(before, Game);
         Assert.True(Game.gameTitle.activeInHierarchy);
         Assert.Empty(Tapes(0));
+        Do("click GameReady 2", "wait 1.5");
+        Assert.NotEmpty(Tapes(0));
     }
 
     [Fact]

@@ -11,8 +11,7 @@ public partial class PoemController : UnityEngine.MonoBehaviour {
     }
     /// <summary>
     /// Fills poems. Selection never ends when a filter finds nothing, so each level 0 to 3 holds a
-    /// 五言 and a 七言 jueju, level 0 four 五言 ones, grade 1 four 五言 jueju and no 七言 one, and
-    /// every challenge at least two poems.
+    /// 五言 and a 七言 jueju, grade 1 a 五言 jueju, and every challenge at least two poems.
     /// </summary>
     public void PoemDataBase() {
         poems = new System.Collections.Generic.List<Poem> {

@@ -125,7 +125,10 @@ public static class Program
         return "";
     }
 
-    static IEnumerable<TapeController> Tapes(int side)
+    /// <summary>
+    /// The side's tapes row by row.
+    /// </summary>
+    public static IEnumerable<TapeController> Tapes(int side)
     {
         return UnityEngine.Object.FindObjectsOfType<TapeController>().Where(t => t.side == side).OrderBy(t => t.row).ThenBy(t => t.collum);
     }

@@ -44,9 +44,9 @@ public abstract class GameTest : IDisposable
 
     protected static Poem PoemOf(int side) => Game.poemController.poems[Game.player[side].currentPoemNo];
 
-    protected static TapeController[] Tapes(int side) => UnityEngine.Object.FindObjectsOfType<TapeController>().Where(t => t.side == side).ToArray();
+    protected static TapeController[] Tapes(int side) => Program.Tapes(side).ToArray();
 
-    protected static string FloorText(int side) => string.Concat(Tapes(side).OrderBy(t => t.row).ThenBy(t => t.collum).Select(t => t.correctChar));
+    protected static string FloorText(int side) => string.Concat(Tapes(side).Select(t => t.correctChar));
 
     protected static void Play(int side)
     {

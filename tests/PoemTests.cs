@@ -37,7 +37,7 @@ public class PoemTests : GameTest
     }
 
     [Fact]
-    public void TheFirstRaceRoundFindsAFiveCharacterPoemWhenOnlyOthersAreLeftUnused()
+    public async Task TheFirstRaceRoundFindsAFiveCharacterPoemWhenOnlyOthersAreLeftUnused()
     {
         foreach (int grade in new[] { 0, 2 })
         {
@@ -47,7 +47,8 @@ public class PoemTests : GameTest
             Func<Poem, bool> inWindow = p => grade == 0 ? p.level == 0 : p.bubianGrade > 0 && p.bubianGrade <= grade;
             Game.usedPoems.AddRange(Enumerable.Range(0, poems.Count).Where(i => inWindow(poems[i]) && poems[i].yan == YanEnum.五 && (poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent)));
             Task round = Task.Run(() => Do("click GameReady 2", "wait 1.5"));
-            Assert.True(round.Wait(TimeSpan.FromSeconds(20)), "the poem selection never ends");
+            Assert.True(round == await Task.WhenAny(round, Task.Delay(TimeSpan.FromSeconds(20))), "the poem selection never ends");
+            await round;
             Assert.Equal(YanEnum.五, PoemOf(0).yan);
             Assert.True(inWindow(PoemOf(0)));
         }

@@ -104,17 +104,15 @@ public class PlayerController
                     {
 						if((poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent) && (gameManager.gameCount >= 2 || poems[i].yan == YanEnum.五))
                         {
-							bool isUsedPoem = true;
+							bool isUnusedPoem = true;
 							for (int j = 0; j < gameManager.usedPoems.Count; j++)
 							{
-								// isUsedPoem is true when the index is not yet used; the name is
-								// inverted.
 								if (i == gameManager.usedPoems[j])
 								{
-									isUsedPoem = false;
+									isUnusedPoem = false;
 								}
 							}
-							if (isUsedPoem)
+							if (isUnusedPoem)
 							{
 								isAvailable = true;
 								break;
@@ -125,25 +123,25 @@ public class PlayerController
                 if (isAvailable)
                 {
                     int index;
-                    bool isUsedPoem;
+                    bool isUnusedPoem;
                     do
                     {
                         index = Random.Range(0, poems.Count);
-                        isUsedPoem = true;
+                        isUnusedPoem = true;
                         for (int j = 0; j < gameManager.usedPoems.Count; j++)
                         {
                             if (index == gameManager.usedPoems[j])
                             {
-                                isUsedPoem = false;
+                                isUnusedPoem = false;
                             }
                         }
                         // While fewer than two games have been played, only five-character (五言)
                         // poems are accepted, as in the availability scan.
                         if(gameManager.gameCount < 2 && poems[index].yan != YanEnum.五)
                         {
-                            isUsedPoem = false;
+                            isUnusedPoem = false;
                         }
-                    } while (!(isUsedPoem && poems[index].level >= difficultyTestRange[0] && poems[index].level <= difficultyTestRange[1] && (poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
+                    } while (!(isUnusedPoem && poems[index].level >= difficultyTestRange[0] && poems[index].level <= difficultyTestRange[1] && (poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
 
 					currentPoemNo = index;
 					usedPoems.Add(index);
@@ -172,15 +170,15 @@ public class PlayerController
                     {
                         if ((poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent) && (gameManager.gameCount >= 2 || poems[i].yan == YanEnum.五))
                         {
-                            bool isUsedPoem = true;
+                            bool isUnusedPoem = true;
                             for (int j = 0; j < gameManager.usedPoems.Count; j++)
                             {
                                 if (i == gameManager.usedPoems[j])
                                 {
-                                    isUsedPoem = false;
+                                    isUnusedPoem = false;
                                 }
                             }
-                            if (isUsedPoem)
+                            if (isUnusedPoem)
                             {
                                 isAvailable = true;
                                 break;
@@ -191,23 +189,23 @@ public class PlayerController
                 if (isAvailable)
                 {
                     int index;
-                    bool isUsedPoem;
+                    bool isUnusedPoem;
                     do
                     {
                         index = Random.Range(0, poems.Count);
-                        isUsedPoem = true;
+                        isUnusedPoem = true;
                         for (int j = 0; j < gameManager.usedPoems.Count; j++)
                         {
                             if (index == gameManager.usedPoems[j])
                             {
-                                isUsedPoem = false;
+                                isUnusedPoem = false;
                             }
                         }
                         if (gameManager.gameCount < 2 && poems[index].yan != YanEnum.五)
                         {
-                            isUsedPoem = false;
+                            isUnusedPoem = false;
                         }
-                    } while (!(isUsedPoem && poems[index].bubianGrade != 0 && poems[index].bubianGrade <= gameManager.twoPlayerGrade && (poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
+                    } while (!(isUnusedPoem && poems[index].bubianGrade != 0 && poems[index].bubianGrade <= gameManager.twoPlayerGrade && (poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
 
                     currentPoemNo = index;
                     usedPoems.Add(index);
@@ -240,15 +238,15 @@ public class PlayerController
 					{
 						if (poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent)
 						{
-							bool isUsedPoem = true;
+							bool isUnusedPoem = true;
 							for (int j = 0; j < gameManager.usedPoems.Count; j++)
 							{
 								if (i == gameManager.usedPoems[j])
 								{
-									isUsedPoem = false;
+									isUnusedPoem = false;
 								}
 							}
-							if (isUsedPoem)
+							if (isUnusedPoem)
 							{
 								isAvailable = true;
 								break;
@@ -259,19 +257,19 @@ public class PlayerController
 				if(isAvailable)
 				{
 					int index;
-					bool isUsedPoem;
+					bool isUnusedPoem;
 					do
 					{
 						index = Random.Range(0, poems.Count);
-						isUsedPoem = true;
+						isUnusedPoem = true;
 						for (int j = 0; j < gameManager.usedPoems.Count; j++)
 						{
 							if (index == gameManager.usedPoems[j])
 							{
-								isUsedPoem = false;
+								isUnusedPoem = false;
 							}
 						}
-					} while (!(isUsedPoem && poems[index].level >= difficultyTestRange[0] && poems[index].level <= difficultyTestRange[1] && poems[index].yan == poems[gameManager.player[0].currentPoemNo].yan && (poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
+					} while (!(isUnusedPoem && poems[index].level >= difficultyTestRange[0] && poems[index].level <= difficultyTestRange[1] && poems[index].yan == poems[gameManager.player[0].currentPoemNo].yan && (poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
 
 					currentPoemNo = index;
 					usedPoems.Add(index);
@@ -299,15 +297,15 @@ public class PlayerController
 					{
 						if (poems[i].style == StyleEnum.绝句 || poems[i].juejuEquivalent)
 						{
-							bool isUsedPoem = true;
+							bool isUnusedPoem = true;
 							for (int j = 0; j < gameManager.usedPoems.Count; j++)
 							{
 								if (i == gameManager.usedPoems[j])
 								{
-									isUsedPoem = false;
+									isUnusedPoem = false;
 								}
 							}
-							if (isUsedPoem)
+							if (isUnusedPoem)
 							{
 								isAvailable = true;
 								break;
@@ -318,19 +316,19 @@ public class PlayerController
 				if (isAvailable)
 				{
 					int index;
-					bool isUsedPoem;
+					bool isUnusedPoem;
 					do
 					{
 						index = Random.Range(0, poems.Count);
-						isUsedPoem = true;
+						isUnusedPoem = true;
 						for (int j = 0; j < gameManager.usedPoems.Count; j++)
 						{
 							if (index == gameManager.usedPoems[j])
 							{
-								isUsedPoem = false;
+								isUnusedPoem = false;
 							}
 						}
-					} while (!(isUsedPoem && poems[index].bubianGrade != 0 && poems[index].bubianGrade <= gameManager.twoPlayerGrade && poems[index].yan == poems[gameManager.player[0].currentPoemNo].yan &&  ( poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
+					} while (!(isUnusedPoem && poems[index].bubianGrade != 0 && poems[index].bubianGrade <= gameManager.twoPlayerGrade && poems[index].yan == poems[gameManager.player[0].currentPoemNo].yan &&  ( poems[index].style == StyleEnum.绝句 || poems[index].juejuEquivalent)));
 
 					currentPoemNo = index;
 					usedPoems.Add(index);
@@ -368,15 +366,15 @@ public class PlayerController
 				{
 					if (AvailableForChallenge(i))
 					{
-						bool isUsedPoem = true;
+						bool isUnusedPoem = true;
 						for (int j = 0; j < gameManager.usedPoems.Count; j++)
 						{
 							if (i == gameManager.usedPoems[j])
 							{
-								isUsedPoem = false;
+								isUnusedPoem = false;
 							}
 						}
-						if (isUsedPoem)
+						if (isUnusedPoem)
 						{
 							isAvailable = true;
 							break;
@@ -386,19 +384,19 @@ public class PlayerController
 				if (isAvailable)
 				{
 					int index;
-					bool isUsedPoem;
+					bool isUnusedPoem;
 					do
 					{
 						index = Random.Range(0, poems.Count);
-						isUsedPoem = true;
+						isUnusedPoem = true;
 						for (int j = 0; j < gameManager.usedPoems.Count; j++)
 						{
 							if (index == gameManager.usedPoems[j])
 							{
-								isUsedPoem = false;
+								isUnusedPoem = false;
 							}
 						}
-					} while (!(AvailableForChallenge(index) && isUsedPoem));
+					} while (!(AvailableForChallenge(index) && isUnusedPoem));
 
 					currentPoemNo = index;
 					usedPoems.Add(index);
@@ -441,15 +439,15 @@ public class PlayerController
 				{
 					if (poems[i].level <= difficultyTestRange[1] && poems[i].level >= difficultyTestRange[0])
 					{
-						bool isUsedPoem = true;
+						bool isUnusedPoem = true;
 						for (int j = 0; j < gameManager.usedPoems.Count; j++)
 						{
 							if (i == gameManager.usedPoems[j])
 							{
-								isUsedPoem = false;
+								isUnusedPoem = false;
 							}
 						}
-						if (isUsedPoem)
+						if (isUnusedPoem)
 						{
 							isAvailable = true;
 							break;
@@ -459,19 +457,19 @@ public class PlayerController
 				if (isAvailable)
 				{
 					int index;
-					bool isUsedPoem;
+					bool isUnusedPoem;
 					do
 					{
 						index = Random.Range(0, poems.Count);
-						isUsedPoem = true;
+						isUnusedPoem = true;
 						for (int j = 0; j < gameManager.usedPoems.Count; j++)
 						{
 							if (index == gameManager.usedPoems[j])
 							{
-								isUsedPoem = false;
+								isUnusedPoem = false;
 							}
 						}
-					} while (!(poems[index].level >= difficultyTestRange[0] && poems[index].level <= difficultyTestRange[1] && isUsedPoem));
+					} while (!(poems[index].level >= difficultyTestRange[0] && poems[index].level <= difficultyTestRange[1] && isUnusedPoem));
 
 					currentPoemNo = index;
 					usedPoems.Add(index);

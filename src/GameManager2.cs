@@ -701,7 +701,7 @@ public class GameManager2 : MonoBehaviour
         isRetry = true;
 
         // The floor is built after 0.5 s, which leaves time for ClearFloor to take effect first.
-        StartCoroutine(InvokeInitatieSingleInSeconds(floorManager.InitiateSingleFloor, player[0].currentPoemNo,0.5f));        
+        StartCoroutine(InvokeInitiateSingleInSeconds(floorManager.InitiateSingleFloor, player[0].currentPoemNo,0.5f));        
         if (player[0].helpLevel>0){                        
             poemTitleSingleCanvas.SetActive(true);
         }
@@ -720,7 +720,7 @@ public class GameManager2 : MonoBehaviour
         gameIsActive = false;
         isConfirmingEnding = false;
         floorManager.spawnFinished = false;
-        StartCoroutine(InvokeInitatieSingleInSeconds(floorManager.InitiateSingleFloor, i0,0.5f));
+        StartCoroutine(InvokeInitiateSingleInSeconds(floorManager.InitiateSingleFloor, i0,0.5f));
     }
 
     public void NextGame()
@@ -743,7 +743,7 @@ public class GameManager2 : MonoBehaviour
             finishPoemInfoText[j].text = floorPoemInfoText[j].text;
         }  
         floorManager.spawnFinished = false;
-        StartCoroutine(InvokeInitatieInSeconds(floorManager.InitiateFloor, i[0], i[1], 0.5f));
+        StartCoroutine(InvokeInitiateInSeconds(floorManager.InitiateFloor, i[0], i[1], 0.5f));
 
         scoreObject[0].SetActive(true);
         scoreObject[1].SetActive(true);
@@ -881,7 +881,7 @@ public class GameManager2 : MonoBehaviour
     /// <summary>
     /// The floor is built after a delay, and then each player's clock is started.
     /// </summary>
-    IEnumerator InvokeInitatieInSeconds(FloorInitiatorHandler handler, int i, int j, float seconds)
+    IEnumerator InvokeInitiateInSeconds(FloorInitiatorHandler handler, int i, int j, float seconds)
     {
         yield return new WaitForSeconds(seconds);
         handler(i,j);
@@ -889,7 +889,7 @@ public class GameManager2 : MonoBehaviour
         player[1].StartGame(0);
     }
 
-    IEnumerator InvokeInitatieSingleInSeconds(FloorInitiatorSingleHandler handler, int i, float seconds)
+    IEnumerator InvokeInitiateSingleInSeconds(FloorInitiatorSingleHandler handler, int i, float seconds)
     {
         yield return new WaitForSeconds(seconds);
         handler(i);
@@ -984,9 +984,9 @@ public class GameManager2 : MonoBehaviour
     {
         settingsCanvas.SetActive(false);
         aboutCanvas.SetActive(true);
-        StartCoroutine(SetShwoingAboutInSeconds(0.1f));
+        StartCoroutine(SetShowingAboutInSeconds(0.1f));
     }
-    IEnumerator SetShwoingAboutInSeconds(float seconds)
+    IEnumerator SetShowingAboutInSeconds(float seconds)
     {
         yield return new WaitForSeconds(seconds);
         isShowingAbout = true;

@@ -334,16 +334,16 @@ public class GameManager2 : MonoBehaviour
                 {
                     // A poem already in clearedPoems is neither added nor scored again, so
                     // ChallengeScore stays equal to the number of distinct saved poems.
-                    bool flag = true;
+                    bool isNewlyCleared = true;
                     foreach (int no in clearedPoems)
                     {
                         if (no == player[0].currentPoemNo)
                         {
-                            flag = false;
+                            isNewlyCleared = false;
                             break;
                         }
                     }
-                    if (flag)
+                    if (isNewlyCleared)
                     {
                         clearedPoems.Add(player[0].currentPoemNo);
                         // The save happens as soon as each poem is cleared, so progress survives
@@ -725,7 +725,7 @@ public class GameManager2 : MonoBehaviour
 
     public void NextGame()
     {
-        int[] i = new int[2];
+        int[] poemNos = new int[2];
         floorManager.ClearFloor();
         ResetUI();
         // If the second track took over when the first player finished, it fades back to the first
@@ -737,13 +737,13 @@ public class GameManager2 : MonoBehaviour
         for (int j = 0; j < 2; j++)
         {
             // Each side picks its own poem, and both are added to usedPoems.
-            i[j] = player[j].SelectNextPoem(j);
-            usedPoems.Add(i[j]);
-            floorPoemInfoText[j].text = "[" + poems[i[j]].dynasty.ToString() + "]" + poems[i[j]].poet + "\n" + poems[i[j]].title;
+            poemNos[j] = player[j].SelectNextPoem(j);
+            usedPoems.Add(poemNos[j]);
+            floorPoemInfoText[j].text = "[" + poems[poemNos[j]].dynasty.ToString() + "]" + poems[poemNos[j]].poet + "\n" + poems[poemNos[j]].title;
             finishPoemInfoText[j].text = floorPoemInfoText[j].text;
         }  
         floorManager.spawnFinished = false;
-        StartCoroutine(InvokeInitiateInSeconds(floorManager.InitiateFloor, i[0], i[1], 0.5f));
+        StartCoroutine(InvokeInitiateInSeconds(floorManager.InitiateFloor, poemNos[0], poemNos[1], 0.5f));
 
         scoreObject[0].SetActive(true);
         scoreObject[1].SetActive(true);
@@ -1038,10 +1038,10 @@ public class GameManager2 : MonoBehaviour
             challengeMode = (ChallengeMode)(newGrade - 1);
             // Saved cleared poems are also marked as used, so the run doesn't serve them again.
             // The score resumes at their count.
-            List<int> ints = gameSL.LoadChallenge();
-            if (ints != null)
+            List<int> savedPoems = gameSL.LoadChallenge();
+            if (savedPoems != null)
             {
-                clearedPoems = ints; 
+                clearedPoems = savedPoems; 
                 foreach (int i in clearedPoems)
                 {
                     usedPoems.Add(i);
@@ -1083,10 +1083,10 @@ public class GameManager2 : MonoBehaviour
                     challengeMode = ChallengeMode.mo;
                     break;
             }
-            List<int> ints = gameSL.LoadChallenge();
-            if (ints != null)
+            List<int> savedPoems = gameSL.LoadChallenge();
+            if (savedPoems != null)
             {
-                clearedPoems = ints; 
+                clearedPoems = savedPoems; 
                 foreach (int i in clearedPoems)
                 {
                     usedPoems.Add(i);
@@ -1123,10 +1123,10 @@ public class GameManager2 : MonoBehaviour
                     challengeMode = ChallengeMode.song;
                     break;
             }
-            List<int> ints = gameSL.LoadChallenge();
-            if (ints != null)
+            List<int> savedPoems = gameSL.LoadChallenge();
+            if (savedPoems != null)
             {
-                clearedPoems = ints; 
+                clearedPoems = savedPoems; 
                 foreach (int i in clearedPoems)
                 {
                     usedPoems.Add(i);

@@ -98,55 +98,55 @@ public class GameSL : MonoBehaviour
     {
         List<int> clearedPoems = new List<int>();
 
-        string info;
+        string path;
         switch (gameManager.challengeMode)
         {
             case GameManager2.ChallengeMode.g1:
-                info = Application.persistentDataPath + "/g1";
+                path = Application.persistentDataPath + "/g1";
                 break;
             case GameManager2.ChallengeMode.g2:
-                info = Application.persistentDataPath + "/g2";
+                path = Application.persistentDataPath + "/g2";
                 break;
             case GameManager2.ChallengeMode.g3:
-                info = Application.persistentDataPath + "/g3";
+                path = Application.persistentDataPath + "/g3";
                 break;
             case GameManager2.ChallengeMode.g4:
-                info = Application.persistentDataPath + "/g4";
+                path = Application.persistentDataPath + "/g4";
                 break;
             case GameManager2.ChallengeMode.g5:
-                info = Application.persistentDataPath + "/g5";
+                path = Application.persistentDataPath + "/g5";
                 break;
             case GameManager2.ChallengeMode.g6:
-                info = Application.persistentDataPath + "/g6";
+                path = Application.persistentDataPath + "/g6";
                 break;
             case GameManager2.ChallengeMode.xian:
-                info = Application.persistentDataPath + "/xian";
+                path = Application.persistentDataPath + "/xian";
                 break;
             case GameManager2.ChallengeMode.sheng:
-                info = Application.persistentDataPath + "/sheng";
+                path = Application.persistentDataPath + "/sheng";
                 break;
             case GameManager2.ChallengeMode.jing:
-                info = Application.persistentDataPath + "/jing";
+                path = Application.persistentDataPath + "/jing";
                 break;
             case GameManager2.ChallengeMode.tang:
-                info = Application.persistentDataPath + "/tang";
+                path = Application.persistentDataPath + "/tang";
                 break;
             case GameManager2.ChallengeMode.han:
-                info = Application.persistentDataPath + "/han";
+                path = Application.persistentDataPath + "/han";
                 break;
             case GameManager2.ChallengeMode.song:
-                info = Application.persistentDataPath + "/song";
+                path = Application.persistentDataPath + "/song";
                 break;
             case GameManager2.ChallengeMode.mo:
-                info = Application.persistentDataPath + "/mo";
+                path = Application.persistentDataPath + "/mo";
                 break;
             default:
                 return null;
         }
 
-        if (File.Exists(info))
+        if (File.Exists(path))
         {
-            fileStream = File.OpenRead(info);
+            fileStream = File.OpenRead(path);
             fileReader = new BinaryReader(fileStream);
             // A file cut short raises EndOfStreamException here or in the loop, and the reader is
             // then left open.

@@ -160,7 +160,7 @@ public class GameManager2 : MonoBehaviour
         
         gameIsActive = false;
         gameSL.LoadSettings(); // sound
-        soundToggle.GetComponent<Toggle>().isOn = audioManager.SoundOn; // sound
+        soundToggle.isOn = audioManager.SoundOn; // sound
         backgroundMenu.Play();
 
         if (isTesting)
@@ -364,7 +364,7 @@ public class GameManager2 : MonoBehaviour
                 {
                     p0ContinuButton.SetActive(false);
                     p0RetryButton.SetActive(false);
-                    p0EndButton.transform.GetComponent<RectTransform>().anchoredPosition = new Vector3(0,191,0);
+                    p0EndButton.GetComponent<RectTransform>().anchoredPosition = new Vector3(0,191,0);
                 }      
                 p0ContinueEndButtonsCanvas.SetActive(true);
                 audioManager.PlayOnePlayerWin();

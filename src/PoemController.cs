@@ -1,4 +1,4 @@
-public partial class PoemController : UnityEngine.MonoBehaviour {
+public class PoemController : UnityEngine.MonoBehaviour {
     /// <summary>
     /// Public field, so Unity serializes it and it can be filled in the Inspector.
     /// </summary>

@@ -2,9 +2,6 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 
-public partial class PoemController : MonoBehaviour
-{
-}
 [System.Serializable]
 public class Poem
 {

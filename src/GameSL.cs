@@ -201,8 +201,7 @@ public class GameSL : MonoBehaviour
             fileReader = new BinaryReader(fileStream);
             bool isSoundOn = fileReader.ReadBoolean();
             int twoPlayerGrade = fileReader.ReadInt32();
-            // The second argument is passed as true; what it changes inside AudioManager is not
-            // visible from this class.
+            // Loading settings sets the volume at once, with no fade and no click.
             audioManager.AudioSwitch(isSoundOn, true);
             gameManager.TwoPlayerGradeChange(twoPlayerGrade);
             // Sets the dropdown after the grade is applied so the UI shows the loaded grade.

@@ -34,11 +34,12 @@ public class FloorManager2 : MonoBehaviour
             for (int i = looseCubes[side].Count - 1; i >= 0; i--)
             {
                 GameObject cube = looseCubes[side][i];
+                char character = CharacterOf(cube);
                 foreach (TapeController tape in tapes)
                 {
                     Vector3 distance = cube.transform.position - tape.transform.position;
                     distance.y = 0;
-                    if (tape.side == side && !tape.isTaped && tape.correctChar == CharacterOf(cube) && distance.magnitude < 0.5f)
+                    if (tape.side == side && !tape.isTaped && tape.correctChar == character && distance.magnitude < 0.5f)
                     {
                         LayCube(cube, tape);
                         break;

@@ -4,14 +4,13 @@ using TMPro;
 public class CubeSpawner : MonoBehaviour
 {
     public GameObject cubePrefab;
-    GameObject characterCube;
 
     /// <summary>
     /// The cube shows its character in its TextMeshPro, which is where the floor reads it.
     /// </summary>
     public GameObject SpawnCube(char character, Vector3 spawnPosition)
     {
-        characterCube = Instantiate(cubePrefab, spawnPosition, Quaternion.Euler(0, 0, 0));
+        GameObject characterCube = Instantiate(cubePrefab, spawnPosition, Quaternion.Euler(0, 0, 0));
         characterCube.GetComponent<TextMeshPro>().text = character.ToString();
         return characterCube;
     }
